@@ -80,6 +80,11 @@ public static class Host
         foreach (var o in Object.FindObjectsOfType<GameObject>())
             o.SendMessage(message);
     }
+    public static void StartAll()
+    {
+        All("Awake");
+        All("Start");
+    }
     public static void Frame()
     {
         All("FixedUpdate");
@@ -159,7 +164,6 @@ public static class Host
         Player();
         Enemy(2);
         Enemy(-2);
-        All("Awake");
-        All("Start");
+        StartAll();
     }
 }

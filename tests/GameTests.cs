@@ -13,12 +13,6 @@ public class GameTests
 {
     public GameTests() => SceneManager.LoadScene("Test");
 
-    static void StartAll()
-    {
-        Host.All("Awake");
-        Host.All("Start");
-    }
-
     [Fact]
     public void MainMenuStartsTheLevelAndExits()
     {
@@ -75,7 +69,7 @@ public class GameTests
         Host.Make().AddComponent<Stats>();
         var player = Host.Player();
         Host.Make(2).AddComponent<BoxCollider2D>().size = new Vector2(1, 10);
-        StartAll();
+        Host.StartAll();
         var animator = player.GetComponent<Animator>();
         float step = Stats.GetInstance().p_spd * Time.fixedDeltaTime;
 
@@ -108,7 +102,7 @@ public class GameTests
         SceneManager.sceneLoaded += scene => loaded = scene.name;
         Host.Make().AddComponent<Stats>();
         Host.Player();
-        StartAll();
+        Host.StartAll();
         Host.Frame();
         Assert.Null(loaded);
         Stats.GetInstance().p_life = 0;
@@ -123,7 +117,7 @@ public class GameTests
         Host.Make().AddComponent<Stats>();
         var player = Host.Player();
         var enemy = Host.Enemy(1.5f);
-        StartAll();
+        Host.StartAll();
         var hitbox = player.sword.GetComponent<BoxCollider2D>();
         var renderer = player.GetComponent<SpriteRenderer>();
 
@@ -153,7 +147,7 @@ public class GameTests
         stats.e_spd = 2;
         var player = Host.Player();
         var enemy = Host.Enemy(1.5f);
-        StartAll();
+        Host.StartAll();
         Assert.Equal((50, 7, 3, 2f), (enemy.life, enemy.atk, enemy.def, enemy.spd));
 
         Host.Walk(player, Vector2.right, 20);
