@@ -116,7 +116,8 @@ public class GameTests
     {
         Host.Make().AddComponent<Stats>();
         var player = Host.Player();
-        var enemy = Host.Enemy(1.5f);
+        player.transform.position = new Vector3(3, 0);
+        var enemy = Host.Enemy(4.5f);
         Host.StartAll();
         var hitbox = player.sword.GetComponent<BoxCollider2D>();
         var renderer = player.GetComponent<SpriteRenderer>();
@@ -124,7 +125,7 @@ public class GameTests
         renderer.flipX = true;
         player.gameObject.SendMessage("OnFire");
         Assert.True(hitbox.enabled);
-        Assert.True(player.sword.transform.position.x > 0.5f);
+        Assert.True(player.sword.transform.position.x > 3.5f);
         Assert.True(player.GetComponent<Animator>().GetBool("isAttacking"));
         Physics2D.Simulate(Time.fixedDeltaTime);
         Assert.Equal(100 - Stats.GetInstance().p_atk, enemy.life);
@@ -133,6 +134,7 @@ public class GameTests
 
         renderer.flipX = false;
         player.gameObject.SendMessage("OnFire");
+        Assert.Equal(2.5f, player.sword.transform.position.x, 3);
         Physics2D.Simulate(Time.fixedDeltaTime);
         Assert.Equal(80, enemy.life);
     }

@@ -1,18 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class Room : MonoBehaviour
-{
-    public Vector2 size;
-    void Start()
-    {
-        
-    }
-    void Update()
-    {
-        
-    }
-}
 public class Create_Map : MonoBehaviour
 {
     public delegate bool FunctionPtr(int x, int y);

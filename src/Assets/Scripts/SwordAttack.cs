@@ -9,7 +9,7 @@ public class SwordAttack : MonoBehaviour
     public void Start()
     {
         hitbox = this.gameObject.GetComponent<BoxCollider2D>();
-        leftPos = transform.position;
+        leftPos = transform.localPosition;
     }
     public void attack(Vector2 side)
     {
