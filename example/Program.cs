@@ -1,4 +1,4 @@
-// The start: plays Unity's part over the stand-in in stubs/. It builds the scenes' objects as the
+// Runs the game, playing Unity's part over the stand-in in stubs/. It builds the scenes' objects as the
 // scenes would, calls the lifecycle methods, routes input, contacts and animation events, and prints
 // what the scripts compute.
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // A plain stand-in for the Unity engine, not the engine: only the UnityEngine, SceneManagement, UI,
-// InputSystem and TMPro members that the scripts and the start call, each doing the plain work that
+// InputSystem and TMPro members that the scripts and example/ call, each doing the plain work that
 // lets the scripts run. No rendering, no animation playback, no rotation or scale.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// One test a job, through the scripts as the start (example/) joins them.
+// Tests of the game's scripts, joined as example/ joins them.
 using System;
 using System.Linq;
 using UnityEngine;
